@@ -1,0 +1,47 @@
+using UnityEngine;
+using System.Collections;
+
+public class AppleManager : MonoBehaviour {
+
+	public GameObject[] apples;
+	public float appleTime;
+
+	private Transform player;
+
+
+
+	// Use this for initialization
+	void Start () {
+
+		player = GameObject.FindGameObjectWithTag ("Player").transform;
+		StartCoroutine (spawnCoins());
+	}
+
+
+	/// <summary>
+	/// Reschedules itself after each spawn, so apples keep appearing every appleTime seconds for
+	/// the object's lifetime, even after the player dies.
+	/// </summary>
+	IEnumerator spawnCoins(){
+		yield return new WaitForSeconds(appleTime);
+		spawn();
+		StartCoroutine (spawnCoins());
+	}
+
+	void spawn()
+	{
+		int randomCoin = Random.Range (0, apples.Length-1);
+		
+		float[] xPoints = { 250.0f,280.0f,220.0f };
+		int x = Random.Range (0, xPoints.Length - 1);
+		
+		float[] yPoints = { 50.0f,20.0f,30.0f };
+		int y =Random.Range(0,yPoints.Length-1);
+		
+		// Apples appear 400 units ahead of the player on z.
+		Vector3 Coinspawn = new Vector3 (xPoints [x],yPoints[y],player.position.z+400.0f);
+		
+		GameObject obj = Instantiate (apples [randomCoin], Coinspawn, apples[randomCoin].transform.rotation)as GameObject;
+
+	}
+}

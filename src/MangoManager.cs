@@ -1,0 +1,48 @@
+using UnityEngine;
+using System.Collections;
+using System;
+using UnityEngine.UI;
+
+public class MangoManager : MonoBehaviour {
+	
+	public GameObject[] mangos;
+	public float mangoTime;
+	
+	private Transform player;
+	
+	
+	
+	// Use this for initialization
+	void Start () {
+		
+		player = GameObject.FindGameObjectWithTag ("Player").transform;
+		StartCoroutine (spawnCoins());
+	}
+
+	/// <summary>
+	/// Like AppleManager, this loops without checking Player1.isdead.
+	/// </summary>
+	IEnumerator spawnCoins(){
+		yield return new WaitForSeconds(mangoTime);
+		spawn();
+		StartCoroutine (spawnCoins());
+	}
+	void spawn()
+	{
+		// UnityEngine.Random is qualified because the using System directive also brings in
+		// System.Random.
+		int randomCoin = UnityEngine.Random.Range (0, mangos.Length-1);
+		
+		float[] xPoints = { 250.0f,280.0f,220.0f };
+		int x = UnityEngine.Random.Range(0, xPoints.Length-1);
+		
+		float[] yPoints = { 50.0f,20.0f,30.0f };
+		int y = UnityEngine.Random.Range(0,yPoints.Length-1);
+		
+		// Mangos spawn 200 ahead, closer than apples at 400.
+		Vector3 Coinspawn = new Vector3 (xPoints [x],yPoints[y],player.position.z+200.0f);
+		GameObject obj = Instantiate (mangos [randomCoin], Coinspawn, mangos[randomCoin].transform.rotation)as GameObject;
+	}
+	
+	
+}
