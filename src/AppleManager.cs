@@ -30,13 +30,13 @@ public class AppleManager : MonoBehaviour {
 
 	void spawn()
 	{
-		int randomCoin = Random.Range (0, apples.Length-1);
+		int randomCoin = Random.Range (0, apples.Length);
 		
 		float[] xPoints = { 250.0f,280.0f,220.0f };
-		int x = Random.Range (0, xPoints.Length - 1);
+		int x = Random.Range (0, xPoints.Length);
 		
 		float[] yPoints = { 50.0f,20.0f,30.0f };
-		int y =Random.Range(0,yPoints.Length-1);
+		int y =Random.Range(0,yPoints.Length);
 		
 		// Apples appear 400 units ahead of the player on z.
 		Vector3 Coinspawn = new Vector3 (xPoints [x],yPoints[y],player.position.z+400.0f);

@@ -39,10 +39,10 @@ public class HardleManager : MonoBehaviour {
 
 	void spawn()
 	{
-		randomHardle = Random.Range (0, hurdles.Length-1);
+		randomHardle = Random.Range (0, hurdles.Length);
 		
 		float[] xPoints = { 250.0f,270.0f,230.0f };
-		int x = Random.Range (0, xPoints.Length - 1);
+		int x = Random.Range (0, xPoints.Length);
 		// Hurdles appear 250 ahead of the player at height 5.
 		Vector3 spawnPoint = new Vector3 (xPoints [x],5.0f,player.position.z+250.0f);
 		GameObject obj = Instantiate (hurdles [randomHardle], spawnPoint, hurdles [randomHardle].transform.rotation)as GameObject;

@@ -31,13 +31,13 @@ public class MangoManager : MonoBehaviour {
 	{
 		// UnityEngine.Random is qualified because the using System directive also brings in
 		// System.Random.
-		int randomCoin = UnityEngine.Random.Range (0, mangos.Length-1);
+		int randomCoin = UnityEngine.Random.Range (0, mangos.Length);
 		
 		float[] xPoints = { 250.0f,280.0f,220.0f };
-		int x = UnityEngine.Random.Range(0, xPoints.Length-1);
+		int x = UnityEngine.Random.Range(0, xPoints.Length);
 		
 		float[] yPoints = { 50.0f,20.0f,30.0f };
-		int y = UnityEngine.Random.Range(0,yPoints.Length-1);
+		int y = UnityEngine.Random.Range(0,yPoints.Length);
 		
 		// Mangos spawn 200 ahead, closer than apples at 400.
 		Vector3 Coinspawn = new Vector3 (xPoints [x],yPoints[y],player.position.z+200.0f);

@@ -37,13 +37,13 @@ public class appleGet : MonoBehaviour {
 
 	void spawn()
 	{
-		int randomHardle = Random.Range (0, apple.Length-1);
+		int randomHardle = Random.Range (0, apple.Length);
 		
 		float[] xPoints = { 250.0f,290.0f,210.0f };
-		int x = Random.Range(0, xPoints.Length-1);
+		int x = Random.Range(0, xPoints.Length);
 		
 		float[] yPoints = { 50.0f,20.0f,30.0f };
-		int y = Random.Range(0,yPoints.Length-1);
+		int y = Random.Range(0,yPoints.Length);
 		
 		// Spawns 1000 ahead, farther than any other spawner.
 		Vector3 Coinspawn = new Vector3 (xPoints [x],yPoints[y],player.position.z+1000.0f);
