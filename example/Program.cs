@@ -252,7 +252,7 @@ public static class Game {
 		return d.x * d.x + d.y * d.y + d.z * d.z;
 	}
 
-	static T Find<T> () where T : Object {
+	public static T Find<T> () where T : Object {
 		return (T) Object.FindObjectsOfType (typeof (T)).FirstOrDefault ();
 	}
 
