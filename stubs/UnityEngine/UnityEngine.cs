@@ -52,7 +52,7 @@ namespace UnityEngine {
 			Time.deltaTime = Time.timeScale / 60f;
 			Time.time += Time.deltaTime;
 			foreach (MonoBehaviour script in Scripts ())
-				if (!script.started && script.gameObject.live) {
+				if (!script.started) {
 					script.started = true;
 					script.Call ("Start", null);
 				}
