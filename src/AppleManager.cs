@@ -41,7 +41,7 @@ public class AppleManager : MonoBehaviour {
 		// Apples appear 400 units ahead of the player on z.
 		Vector3 Coinspawn = new Vector3 (xPoints [x],yPoints[y],player.position.z+400.0f);
 		
-		GameObject obj = Instantiate (apples [randomCoin], Coinspawn, apples[randomCoin].transform.rotation)as GameObject;
+		Instantiate (apples [randomCoin], Coinspawn, apples[randomCoin].transform.rotation);
 
 	}
 }

@@ -35,7 +35,7 @@ public class AppleRaodGen :MonoBehaviour {
 	private void SpawnRoad(int prefabIndex)
 	{
 		GameObject go;
-		go = Instantiate (prefabs [0]) as GameObject;
+		go = Instantiate (prefabs [0]);
 		go.transform.SetParent (transform);
 		// Each segment goes 500 behind the current Applespawnz, which then advances by one road
 		// length.

@@ -45,7 +45,7 @@ public class HardleManager : MonoBehaviour {
 		int x = Random.Range (0, xPoints.Length);
 		// Hurdles appear 250 ahead of the player at height 5.
 		Vector3 spawnPoint = new Vector3 (xPoints [x],5.0f,player.position.z+250.0f);
-		GameObject obj = Instantiate (hurdles [randomHardle], spawnPoint, hurdles [randomHardle].transform.rotation)as GameObject;
+		GameObject obj = Instantiate (hurdles [randomHardle], spawnPoint, hurdles [randomHardle].transform.rotation);
 		StartCoroutine (spawnHardle());
 		
 		lastobj = obj;

@@ -41,7 +41,7 @@ public class MangoManager : MonoBehaviour {
 		
 		// Mangos spawn 200 ahead, closer than apples at 400.
 		Vector3 Coinspawn = new Vector3 (xPoints [x],yPoints[y],player.position.z+200.0f);
-		GameObject obj = Instantiate (mangos [randomCoin], Coinspawn, mangos[randomCoin].transform.rotation)as GameObject;
+		Instantiate (mangos [randomCoin], Coinspawn, mangos[randomCoin].transform.rotation);
 	}
 	
 	

@@ -125,7 +125,6 @@ public class Player1 : MonoBehaviour {
 		movement.z = 1.0f * playerspeed * Time.deltaTime;
 		// Overwrites the 5.0 set above.
 		movement.x = Input.GetAxis ("Horizontal") * Time.deltaTime * moveSpeed;
-		float moveX  = Input.GetAxis("Mouse X");
 		if (!isdead) {
 			Vector3 velocity = transform.forward * moveSpeed;
 			if(Input.touchCount > 0)
@@ -173,7 +172,6 @@ public class Player1 : MonoBehaviour {
 
 			// Start minus end, so a negative y means the finger moved up the screen.
 			Vector2 swipeDelta = touchPos - (Vector2)Input.mousePosition;
-			Vector3 velocity = transform.forward * moveSpeed;
 
 			if(Mathf.Abs(swipeDelta.y)>swipeResistenceY){
 				if(swipeDelta.y <0){
@@ -229,15 +227,9 @@ public class Player1 : MonoBehaviour {
 			isdead = true;
 			anim.SetTrigger ("death");
 			Cameracon.source.Stop ();
-			int boolean = 1;
-			isdead = (boolean == 1) ? true : false;
-			if (boolean != 0) {
 
-				// Disabling the controller stops Move and any further collision callbacks.
-				player.enabled = false;
-			} else {
-
-			}
+			// Disabling the controller stops Move and any further collision callbacks.
+			player.enabled = false;
 
 		} else if (hit.transform.tag == "apple") 
 		{

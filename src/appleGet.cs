@@ -48,7 +48,7 @@ public class appleGet : MonoBehaviour {
 		// Spawns 1000 ahead, farther than any other spawner.
 		Vector3 Coinspawn = new Vector3 (xPoints [x],yPoints[y],player.position.z+1000.0f);
 		
-		GameObject obj = Instantiate (apple [randomHardle], Coinspawn, apple[randomHardle].transform.rotation)as GameObject;
+		GameObject obj = Instantiate (apple [randomHardle], Coinspawn, apple[randomHardle].transform.rotation);
 		StartCoroutine (spawnHardle());
 		
 		lastobj = obj;

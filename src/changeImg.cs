@@ -71,7 +71,7 @@ public class changeImg :MonoBehaviour {
 		if (onoffSwitch)
 		{
 			    mute = "No";
-				PlayerPrefs.SetString("soundcheck",mute+"");
+				PlayerPrefs.SetString("soundcheck",mute);
 				Smute.SetActive(true);
 				SoundP.SetActive(false);
 				AudioListener.volume = 1; //PLAY SOUNDS
@@ -80,7 +80,7 @@ public class changeImg :MonoBehaviour {
 		else
 		{
 		    mute = "Yes";
-			PlayerPrefs.SetString("soundcheck",mute+"");
+			PlayerPrefs.SetString("soundcheck",mute);
 			Smute.SetActive(false);
 			SoundP.SetActive(true);
 			AudioListener.volume = 0;

@@ -55,7 +55,7 @@ public class coinManage : MonoBehaviour {
 		Vector3 endpos = new Vector3(lanes[lanepos],35,player.position.z+200);
 
 		GameObject go;
-		go = Instantiate(coins[index],endpos,coins[index].transform.rotation) as GameObject;
+		go = Instantiate(coins[index],endpos,coins[index].transform.rotation);
 
 
 		StartCoroutine (spawnCoins ());

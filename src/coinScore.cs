@@ -5,7 +5,6 @@ public class coinScore : MonoBehaviour {
 
 	Text textscore;
 	public static int coinAmount;
-	string str;
 
 	// Use this for initialization
 	void Start () {
@@ -17,7 +16,6 @@ public class coinScore : MonoBehaviour {
 	void Update () {
 		
 		// Rebuilds the label every frame from the shared static total.
-		str = coinAmount + string.Empty;
-		textscore.text = str;
+		textscore.text = coinAmount + string.Empty;
 	}
 }

@@ -106,16 +106,16 @@ namespace UnityEngine {
 			return !ReferenceEquals (o, null) && o.alive;
 		}
 
-		public static Object Instantiate (Object original) {
-			Transform from = ((GameObject) original).transform;
+		public static T Instantiate<T> (T original) where T : Object {
+			Transform from = (original as GameObject).transform;
 			return Instantiate (original, from.position, from.rotation);
 		}
 
 		/// <summary>
 		/// A new live object with copies of the original's components and their field values.
 		/// </summary>
-		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation) {
-			GameObject from = (GameObject) original;
+		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object {
+			GameObject from = original as GameObject;
 			GameObject go = new GameObject (from.name) { tag = from.tag, activeSelf = from.activeSelf };
 			go.components.Clear ();
 			foreach (Component component in from.components) {
@@ -127,7 +127,7 @@ namespace UnityEngine {
 			go.transform.position = position;
 			go.transform.rotation = rotation;
 			Engine.Wake (go);
-			return go;
+			return go as T;
 		}
 
 		/// <summary>
