@@ -14,7 +14,7 @@ public class AppleManager : MonoBehaviour {
 	void Start () {
 
 		player = GameObject.FindGameObjectWithTag ("Player").transform;
-		StartCoroutine (spawnCoins());
+		StartCoroutine (spawnApples());
 	}
 
 
@@ -22,15 +22,15 @@ public class AppleManager : MonoBehaviour {
 	/// Reschedules itself after each spawn, so apples keep appearing every appleTime seconds for
 	/// the object's lifetime, even after the player dies.
 	/// </summary>
-	IEnumerator spawnCoins(){
+	IEnumerator spawnApples(){
 		yield return new WaitForSeconds(appleTime);
 		spawn();
-		StartCoroutine (spawnCoins());
+		StartCoroutine (spawnApples());
 	}
 
 	void spawn()
 	{
-		int randomCoin = Random.Range (0, apples.Length);
+		int randomApple = Random.Range (0, apples.Length);
 		
 		float[] xPoints = { 250.0f,280.0f,220.0f };
 		int x = Random.Range (0, xPoints.Length);
@@ -39,9 +39,9 @@ public class AppleManager : MonoBehaviour {
 		int y =Random.Range(0,yPoints.Length);
 		
 		// Apples appear 400 units ahead of the player on z.
-		Vector3 Coinspawn = new Vector3 (xPoints [x],yPoints[y],player.position.z+400.0f);
+		Vector3 spawnPoint = new Vector3 (xPoints [x],yPoints[y],player.position.z+400.0f);
 		
-		Instantiate (apples [randomCoin], Coinspawn, apples[randomCoin].transform.rotation);
+		Instantiate (apples [randomApple], spawnPoint, apples[randomApple].transform.rotation);
 
 	}
 }

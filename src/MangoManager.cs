@@ -16,22 +16,22 @@ public class MangoManager : MonoBehaviour {
 	void Start () {
 		
 		player = GameObject.FindGameObjectWithTag ("Player").transform;
-		StartCoroutine (spawnCoins());
+		StartCoroutine (spawnMangos());
 	}
 
 	/// <summary>
 	/// Like AppleManager, this loops without checking Player1.isdead.
 	/// </summary>
-	IEnumerator spawnCoins(){
+	IEnumerator spawnMangos(){
 		yield return new WaitForSeconds(mangoTime);
 		spawn();
-		StartCoroutine (spawnCoins());
+		StartCoroutine (spawnMangos());
 	}
 	void spawn()
 	{
 		// UnityEngine.Random is qualified because the using System directive also brings in
 		// System.Random.
-		int randomCoin = UnityEngine.Random.Range (0, mangos.Length);
+		int randomMango = UnityEngine.Random.Range (0, mangos.Length);
 		
 		float[] xPoints = { 250.0f,280.0f,220.0f };
 		int x = UnityEngine.Random.Range(0, xPoints.Length);
@@ -40,8 +40,8 @@ public class MangoManager : MonoBehaviour {
 		int y = UnityEngine.Random.Range(0,yPoints.Length);
 		
 		// Mangos spawn 200 ahead, closer than apples at 400.
-		Vector3 Coinspawn = new Vector3 (xPoints [x],yPoints[y],player.position.z+200.0f);
-		Instantiate (mangos [randomCoin], Coinspawn, mangos[randomCoin].transform.rotation);
+		Vector3 spawnPoint = new Vector3 (xPoints [x],yPoints[y],player.position.z+200.0f);
+		Instantiate (mangos [randomMango], spawnPoint, mangos[randomMango].transform.rotation);
 	}
 	
 	

@@ -7,7 +7,7 @@ public class MyTime : MonoBehaviour {
 	public Text timerText;
 	private float startTime;
 	float t;
-	int minutes;
+	int seconds;
 	public AudioClip Gong;
 
 	// Use this for initialization
@@ -22,33 +22,32 @@ public class MyTime : MonoBehaviour {
 		{
 			if(!Player1.isdead){
 					t = Time.time - startTime;
-					// Despite the name, this holds whole seconds since Start.
-					minutes = (int) (t);
+					seconds = (int) (t);
 
-					timerText.text = minutes+"";
+					timerText.text = seconds+"";
 
 				// Speed changes only on these exact seconds. Between them playerspeed keeps its
 				// last value, e.g. 100 from second 20 through 39.
-				if(minutes==20  || minutes==140 || minutes==420){
+				if(seconds==20  || seconds==140 || seconds==420){
 
 					Player1.playerspeed=100;
 
 			       
 
 				}
-				else if(minutes==40 || minutes==180 || minutes==440){
+				else if(seconds==40 || seconds==180 || seconds==440){
 
 					Player1.playerspeed=120;
 
 
 				}
-				else if(minutes==60 || minutes==240 || minutes==460){
+				else if(seconds==60 || seconds==240 || seconds==460){
 
 					Player1.playerspeed=140;
 
 
 				}
-				else if(minutes==80 || minutes==280 || minutes==480){
+				else if(seconds==80 || seconds==280 || seconds==480){
 
 					
 					Player1.playerspeed=160;
@@ -56,7 +55,7 @@ public class MyTime : MonoBehaviour {
 				
 				}
 				
-				else if(minutes==100 || minutes==320 || minutes==500){
+				else if(seconds==100 || seconds==320 || seconds==500){
 					
 					Player1.playerspeed=130;
 					

@@ -3,15 +3,15 @@ using UnityEngine.UI;
 
 public class PopUpText : MonoBehaviour {
 	public Transform player;
-	private MeshRenderer textMesh;
+	private MeshRenderer textRenderer;
 	private TextMesh text;
 	string status = "notshow";
 	
 	// Use this for initialization
 	void Start () {
-		textMesh = GetComponent<MeshRenderer> ();
+		textRenderer = GetComponent<MeshRenderer> ();
 		text = GetComponent<TextMesh> ();
-		textMesh.enabled = false;
+		textRenderer.enabled = false;
 	}
 	
 	// Update is called once per frame
@@ -23,17 +23,17 @@ public class PopUpText : MonoBehaviour {
 			// Reaching 1400–1500 saves the tutorial as shown.
 			if (player.transform.position.z >= 200 && player.transform.position.z <= 500) {
 		
-			textMesh.enabled = true;
+			textRenderer.enabled = true;
 			text.text = "Tap Left to Move Left or,\n Tap Right to Move Right";
 		} else if (player.transform.position.z >= 1000 && player.transform.position.z <= 1300) {
 			text.text = "Swipe up to Jump and\n Grab Fruits...";
-			textMesh.enabled = true;
+			textRenderer.enabled = true;
 		} else if (player.transform.position.z >= 1400 && player.transform.position.z <= 1500) {
-			textMesh.enabled = false;
+			textRenderer.enabled = false;
 			status = "showed";
 			PlayerPrefs.SetString ("ram", status);
 		} else {
-			textMesh.enabled = false;
+			textRenderer.enabled = false;
 		}
 		}
 	}

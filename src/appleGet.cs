@@ -13,12 +13,12 @@ public class appleGet : MonoBehaviour {
 	void Start () {
 		
 		player = GameObject.FindGameObjectWithTag ("Player").transform;
-		StartCoroutine (spawnHardle());
+		StartCoroutine (spawnApple());
 	}
 	/// <summary>
 	/// Fires once. spawn() restarts it, so the chain ends once the player is dead.
 	/// </summary>
-	IEnumerator spawnHardle(){
+	IEnumerator spawnApple(){
 		yield return new WaitForSeconds(appleTime);
 		if (!Player1.isdead) {
 			spawn ();
@@ -37,7 +37,7 @@ public class appleGet : MonoBehaviour {
 
 	void spawn()
 	{
-		int randomHardle = Random.Range (0, apple.Length);
+		int randomApple = Random.Range (0, apple.Length);
 		
 		float[] xPoints = { 250.0f,290.0f,210.0f };
 		int x = Random.Range(0, xPoints.Length);
@@ -46,10 +46,10 @@ public class appleGet : MonoBehaviour {
 		int y = Random.Range(0,yPoints.Length);
 		
 		// Spawns 1000 ahead, farther than any other spawner.
-		Vector3 Coinspawn = new Vector3 (xPoints [x],yPoints[y],player.position.z+1000.0f);
+		Vector3 spawnPoint = new Vector3 (xPoints [x],yPoints[y],player.position.z+1000.0f);
 		
-		GameObject obj = Instantiate (apple [randomHardle], Coinspawn, apple[randomHardle].transform.rotation);
-		StartCoroutine (spawnHardle());
+		GameObject obj = Instantiate (apple [randomApple], spawnPoint, apple[randomApple].transform.rotation);
+		StartCoroutine (spawnApple());
 		
 		lastobj = obj;
 
