@@ -37,9 +37,9 @@ public class AppleRaodGen :MonoBehaviour {
 		GameObject go;
 		go = Instantiate (prefabs [0]);
 		go.transform.SetParent (transform);
-		// Each segment goes 500 behind the current Applespawnz, which then advances by one road
-		// length.
-		go.transform.position = Vector3.forward * (Applespawnz - 500f);
+		// Each segment goes one road length behind the current Applespawnz, which then advances by
+		// one road length.
+		go.transform.position = Vector3.forward * (Applespawnz - AppleRoadLength);
 		Applespawnz += AppleRoadLength;
 		ApproadsList.Add (go);
 	}
