@@ -9,7 +9,7 @@ using static Game;
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of ../shared/JOBS.md, driven as the start drives the game: the example's scenes,
+/// One test a job of the game, driven as the start drives the game: the example's scenes,
 /// the stand-in's frames and the commands a user types.
 /// </summary>
 public class JobTests {
@@ -67,13 +67,13 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J1_SplashLoadsTheRunAfterAQuarterSecond () {
+	public void SplashLoadsTheRunAfterAQuarterSecond () {
 		Assert.StartsWith ("scene=splash", Do ("wait 0.2"));
 		Assert.StartsWith ("scene=one", Do ("wait 0.1"));
 	}
 
 	[Fact]
-	public void J2_PlayerRunsAtItsSpeedAndIsPulledBackUpOnTwoRoadSegments () {
+	public void PlayerRunsAtItsSpeedAndIsPulledBackUpOnTwoRoadSegments () {
 		Do ("wait 0.3");
 		float z = Player.transform.position.z;
 		Do ("wait 1");
@@ -87,7 +87,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J3_TouchAndAxisMoveThePlayerSidewaysWithinTheLaneLimits () {
+	public void TouchAndAxisMoveThePlayerSidewaysWithinTheLaneLimits () {
 		Do ("wait 0.3", "touch right 2");
 		Assert.InRange (Player.transform.position.x, 280, 281);
 		Do ("touch left 3");
@@ -97,7 +97,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J4_SwipeUpOrSpaceInItsRangeJumpsAndDefaultChnLands () {
+	public void SwipeUpOrSpaceInItsRangeJumpsAndDefaultChnLands () {
 		Assert.Contains ("trigger=- centre=8 ", Do ("wait 0.3", "swipe down"));
 		Assert.Contains ("trigger=jump centre=17.8 ", Do ("swipe up"));
 		Assert.Contains ("centre=8 ", Do ("event DefaultChn"));
@@ -106,14 +106,14 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J5_TimerShowsWholeSecondsAndSpeedStepsOnItsSeconds () {
+	public void TimerShowsWholeSecondsAndSpeedStepsOnItsSeconds () {
 		Do ("wait 0.5");
 		foreach (int[] step in new[] { new[] { 20, 100 }, new[] { 40, 120 }, new[] { 60, 140 }, new[] { 80, 160 }, new[] { 100, 130 } })
 			Assert.Contains ("speed=" + step [1] + " dead=False score=0 timer=" + step [0] + " ", Do ("wait 20"));
 	}
 
 	[Fact]
-	public void J6_AHurdleAppears250AheadInALaneAndGoes10sLater () {
+	public void AHurdleAppears250AheadInALaneAndGoes10sLater () {
 		Assert.Equal ("no hardle here", Do ("wait 0.3", "hit hardle"));
 		Do ("wait 3");
 		GameObject hurdle = Tagged ("hardle").Single ();
@@ -147,7 +147,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J7_CoinsAppearAndTurnAndATouchScores100 () {
+	public void CoinsAppearAndTurnAndATouchScores100 () {
 		Do ("wait 0.3", "wait 2.1");
 		GameObject coin = Tagged ("coin").Single ();
 		Assert.Equal (35, coin.transform.position.y);
@@ -162,7 +162,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J8_AHurdleHitKillsOnceAndStopsTimerAndSpawners () {
+	public void AHurdleHitKillsOnceAndStopsTimerAndSpawners () {
 		Do ("wait 0.3", "wait 3");
 		string state = Do ("hit hardle");
 		Assert.Contains ("dead=True score=0 timer=3 ", state);
@@ -178,7 +178,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J9_RestartReloadsAFreshRunAndExitQuits () {
+	public void RestartReloadsAFreshRunAndExitQuits () {
 		Do ("wait 0.3", "wait 3", "hit coin", "click onChangeImag", "hit hardle", "event Open");
 		GameObject player = Player, canvas = Find<Player1> ().rootCanvas;
 		Player1.playerspeed = 120;
@@ -194,7 +194,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J10_ABonusFruitAppears1000AheadAndGoes20sLater () {
+	public void ABonusFruitAppears1000AheadAndGoes20sLater () {
 		Do ("wait 0.3", "wait 5");
 		GameObject fruit = Engine.objects.Single (go => bonus.Contains (go.tag));
 		Assert.InRange (Ahead (fruit), 990, 1001);
@@ -205,7 +205,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J11_EachBonusFruitLoadsItsStageAndKeepsPlayerAndCanvas () {
+	public void EachBonusFruitLoadsItsStageAndKeepsPlayerAndCanvas () {
 		foreach (string[] stage in new[] { new[] { "apple", "second", "AppleMat" }, new[] { "mango", "third", "mangomat" }, new[] { "orange", "four", "orngMat" }, new[] { "pear", "fifth", "pearMat" }, new[] { "trunip", "sixth", "trunipMat" }, new[] { "strawberry", "seventh", "strawMat" }, new[] { "banana", "eight", "banMat" } }) {
 			Fresh ();
 			Start ();
@@ -224,7 +224,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J12_TheStageCameraFollowsAndEachStageFruitScores10 () {
+	public void TheStageCameraFollowsAndEachStageFruitScores10 () {
 		Do ("wait 0.3");
 		new GameObject ("apple") { tag = "apple" };
 		Do ("hit apple", "wait 2.1");
@@ -240,7 +240,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J13_AfterTheStageTheRunGoesOnWithOnePlayer () {
+	public void AfterTheStageTheRunGoesOnWithOnePlayer () {
 		Do ("wait 0.3");
 		new GameObject ("mango") { tag = "mango" };
 		Do ("hit mango");
@@ -262,7 +262,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J14_TheCameraKeepsItsOffsetAndHoldsTheMusic () {
+	public void TheCameraKeepsItsOffsetAndHoldsTheMusic () {
 		Do ("wait 0.3", "axis 1 1", "wait 1");
 		Behind (Camera.main.transform);
 		Assert.Equal (ScreenOrientation.LandscapeLeft, Screen.orientation);
@@ -271,7 +271,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J15_HintsShowByDistanceUntilStoredAsShowed () {
+	public void HintsShowByDistanceUntilStoredAsShowed () {
 		Assert.Contains ("hint=Tap Left to Move Left or, Tap Right to Move Right ", Do ("wait 0.3", "wait 3"));
 		Assert.Contains ("hint=- ", Do ("wait 5"));
 		Assert.Contains ("hint=Swipe up to Jump and Grab Fruits... ", Do ("wait 6"));
@@ -284,7 +284,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J16_PauseFreezesTimeAndAudioUntilResume () {
+	public void PauseFreezesTimeAndAudioUntilResume () {
 		Do ("wait 0.3");
 		Assert.Contains ("paused=True timeScale=0 volume=1 audioPause=True ", Do ("click onChangeImag"));
 		Vector3 position = Player.transform.position;
@@ -296,7 +296,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J17_TheSoundToggleMutesAndANewSceneRestoresTheChoice () {
+	public void TheSoundToggleMutesAndANewSceneRestoresTheChoice () {
 		Assert.Contains ("volume=0 ", Do ("wait 0.3", "click onSoundMute"));
 		Assert.Equal ("Yes", PlayerPrefs.GetString ("soundcheck"));
 		Assert.Contains ("volume=1 ", Do ("click onSoundMute"));
