@@ -156,7 +156,7 @@ public class Player1 : MonoBehaviour {
 			part.GetComponent<ParticleSystemRenderer> ().material = coinMat;
 			part.enableEmission = true;
 			camScene2.testPart = false;
-			StartCoroutine (spawnParticles ());
+			StartCoroutine (stopParticles ());
 				}
 
 
@@ -235,7 +235,7 @@ public class Player1 : MonoBehaviour {
 		{
 			part.GetComponent<ParticleSystemRenderer>().material = AppleMat;
 			part.enableEmission = true;
-			StartCoroutine (spawnParticles());
+			StartCoroutine (stopParticles());
 			// The camera position is saved before loading so the bonus stage camera starts from
 			// it.
 			CamPosSave.MyCamPos = Camera.main.transform.position;
@@ -254,7 +254,7 @@ public class Player1 : MonoBehaviour {
 			
 			part.GetComponent<ParticleSystemRenderer>().material = mangomat;
 			part.enableEmission = true;
-			StartCoroutine (spawnParticles());
+			StartCoroutine (stopParticles());
 			CamPosSave.MyCamPos = Camera.main.transform.position;
 			nextLvlAudio.clip = nextLvlSound;
 			nextLvlAudio.Play ();
@@ -268,7 +268,7 @@ public class Player1 : MonoBehaviour {
 		{
 			part.GetComponent<ParticleSystemRenderer>().material = strawMat;
 			part.enableEmission = true;
-			StartCoroutine (spawnParticles());
+			StartCoroutine (stopParticles());
 			CamPosSave.MyCamPos = Camera.main.transform.position;
 			nextLvlAudio.clip = nextLvlSound;
 			nextLvlAudio.Play ();
@@ -282,7 +282,7 @@ public class Player1 : MonoBehaviour {
 		{
 			part.GetComponent<ParticleSystemRenderer>().material = orngMat;
 			part.enableEmission = true;
-			StartCoroutine (spawnParticles());
+			StartCoroutine (stopParticles());
 			CamPosSave.MyCamPos = Camera.main.transform.position;
 			nextLvlAudio.clip = nextLvlSound;
 			nextLvlAudio.Play ();
@@ -296,7 +296,7 @@ public class Player1 : MonoBehaviour {
 		{
 			part.GetComponent<ParticleSystemRenderer>().material = trunipMat;
 			part.enableEmission = true;
-			StartCoroutine (spawnParticles());
+			StartCoroutine (stopParticles());
 			CamPosSave.MyCamPos = Camera.main.transform.position;
 			nextLvlAudio.clip = nextLvlSound;
 			nextLvlAudio.Play ();
@@ -310,7 +310,7 @@ public class Player1 : MonoBehaviour {
 		{
 			part.GetComponent<ParticleSystemRenderer>().material = pearMat;
 			part.enableEmission = true;
-			StartCoroutine (spawnParticles());
+			StartCoroutine (stopParticles());
 			CamPosSave.MyCamPos = Camera.main.transform.position;
 			nextLvlAudio.clip = nextLvlSound;
 			nextLvlAudio.Play ();
@@ -324,7 +324,7 @@ public class Player1 : MonoBehaviour {
 		{
 			part.GetComponent<ParticleSystemRenderer>().material = banMat;
 			part.enableEmission = true;
-			StartCoroutine (spawnParticles());
+			StartCoroutine (stopParticles());
 			CamPosSave.MyCamPos = Camera.main.transform.position;
 			nextLvlAudio.clip = nextLvlSound;
 			nextLvlAudio.Play ();
@@ -399,7 +399,7 @@ public class Player1 : MonoBehaviour {
 	/// <summary>
 	/// Particle emission turns off 5 seconds after a pickup effect starts.
 	/// </summary>
-	IEnumerator spawnParticles(){
+	IEnumerator stopParticles(){
 
 		yield return new WaitForSeconds(5.0f);
 		part.enableEmission = false;
